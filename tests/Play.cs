@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its state in statics, as in Unity: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the example does, on a fresh save folder, and types commands into it.
+public static class Play
+{
+	public static string newSaveFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "blockpuzzle-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// A new run of the game: the statics start over as in a new process, then StartGame boots.
+	public static void boot(string save = null, bool editor = false, bool clear = false, string data = null)
+	{
+		Application.persistentDataPath = save ?? newSaveFolder();
+		typeof(GameManager).TypeInitializer.Invoke(null, null);
+		typeof(MenuButton).GetField("levelLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		Host.boot(editor, false, clear, Application.persistentDataPath, data);
+	}
+
+	public static void run(params string[] commands)
+	{
+		foreach (string c in commands) Host.command(c);
+	}
+
+	public static string scene { get { return Application.loadedLevelName; } }
+	public static string show() { return Host.show(); }
+	public static T find<T>(string label) { return Host.find(label).GetComponent<T>(); }
+	public static bool on(string label) { try { Host.find(label); return true; } catch (ArgumentException) { return false; } }
+}
