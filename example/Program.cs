@@ -161,17 +161,24 @@ public static class Host
 			if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) continue;
 			Renderer r = go.GetComponent<Renderer>();
 			s.Append("  ").Append(r == null || r.enabled ? "\"" + t.text + "\"" : go.name);
-			foreach (Renderer mark in go.GetComponentsInChildrenActive()) s.Append(" [" + mark.gameObject.name + "]");
+			foreach (Renderer mark in go.marks()) s.Append(" [" + mark.gameObject.name + "]");
 			s.Append("\n");
 		}
 		Animation wave = UnityEngine.Object.FindObjectOfType<Animation>();
 		if (wave != null && wave.IsPlaying("mainMenu_logo_wave")) s.Append("  logo waving\n");
 		s.Append("  music " + (GameObject.Find("music").audio.isPlaying ? "playing" : "off") + "\n");
 		foreach (string g in Engine.drawnGUI) if (!g.Contains(" ms (")) s.Append("  gui ").Append(g).Append("\n");
+		EndGameMenu end = UnityEngine.Object.FindObjectOfType<EndGameMenu>();
+		if (end != null && end.star1Container.transform.localPosition.x == 0)
+			s.Append("  stars " + new[] { end.star1, end.star2, end.star3 }.Count(g => g.activeSelf) + "\n");
+		if (end != null && end.fireworksGO.marks().Count > 0)
+			s.Append("  fireworks " + end.fireworksGO.marks().Count + "\n");
 		StartLevel sl = UnityEngine.Object.FindObjectOfType<StartLevel>();
 		if (sl != null && sl.fp) s.Append(level(sl));
 		return s.ToString();
 	}
+
+	static string cell(float f) { return (Mathf.Round(f * 10) / 10 + 0f).ToString("0.#", CultureInfo.InvariantCulture); }
 
 	static string level(StartLevel sl)
 	{
@@ -183,7 +190,7 @@ public static class Host
 		{
 			s.Append("  " + p.name + (p.isHinted ? " hinted" : "") + (ReferenceEquals(GameManager.currentPiece, p) ? " selected" : "") + " cubes at cells (x,layer,z):");
 			foreach (Vector3 v in p.getCubeList(true))
-				s.Append(" (" + Mathf.RoundToInt(v.x + c.x) + "," + Mathf.RoundToInt(v.y + c.y) + "," + Mathf.RoundToInt(v.z + c.z) + ")");
+				s.Append(" (" + cell(v.x + c.x) + "," + cell(v.y + c.y) + "," + cell(v.z + c.z) + ")");
 			s.Append("\n");
 		}
 		return s.ToString();
@@ -193,14 +200,14 @@ public static class Host
 static class Marks
 {
 	// The placeholders shown under a text: padlock, stars.
-	public static List<Renderer> GetComponentsInChildrenActive(this GameObject go)
+	public static List<Renderer> marks(this GameObject go)
 	{
 		List<Renderer> list = new List<Renderer>();
 		foreach (Transform child in go.transform)
 		{
 			if (!child.gameObject.activeInHierarchy || child.GetComponent<TextMesh>() != null) continue;
 			if (child.GetComponent<Renderer>() != null) list.Add(child.GetComponent<Renderer>());
-			list.AddRange(child.gameObject.GetComponentsInChildrenActive());
+			list.AddRange(child.gameObject.marks());
 		}
 		return list;
 	}

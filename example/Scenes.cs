@@ -165,9 +165,10 @@ public static class Scenes
 
 	static void creditsMenu()
 	{
-		GameObject credits = obj("credits", new Vector3(0, -12, 0));
+		GameObject credits = obj("credits", new Vector3(0, -6, 0));
 		credits.AddComponent<CreditsScroller>();
-		text("creditsText", "CREDITS", Vector3.zero, credits);
+		string[] lines = { "CREDITS", "DESIGN", "CODE", "MUSIC", "THANKS FOR PLAYING" };
+		for (int i = 0; i < lines.Length; i++) text("credits" + i, lines[i], new Vector3(0, -3 * i, 0), credits);
 		button<CreditsButton>("BACK", new Vector3(-6, 4.8f, 0));
 	}
 
@@ -272,7 +273,11 @@ public static class Scenes
 		egm.fireworksGO = obj("fireworks", new Vector3(0, 8, 0), end);
 		FireworkDisplay fireworks = egm.fireworksGO.AddComponent<FireworkDisplay>();
 		GameObject[] fw = new GameObject[4];
-		for (int i = 0; i < 4; i++) fw[i] = obj("firework" + (i + 1), new Vector3(-6 + 4 * i, 0, 0), egm.fireworksGO);
+		for (int i = 0; i < 4; i++)
+		{
+			fw[i] = obj("firework" + (i + 1), new Vector3(-6 + 4 * i, 0, 0), egm.fireworksGO);
+			fw[i].AddComponent<MeshRenderer>();
+		}
 		fireworks.firework1 = fw[0]; fireworks.firework2 = fw[1]; fireworks.firework3 = fw[2]; fireworks.firework4 = fw[3];
 		sl.endGameMenu = end;
 	}

@@ -9,7 +9,7 @@ public enum LeanTweenType { linear, easeOutExpo, easeInOutQuart, easeInSine }
 public class LTDescr
 {
 	internal GameObject target;
-	internal float time, passed, done;
+	internal float time, passed;
 	internal Action<float> apply;
 	internal LeanTweenType ease = LeanTweenType.linear;
 	internal Vector3 point;

@@ -122,7 +122,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		internal bool activeSelf = true, persistent, asset;
+		internal bool active = true, persistent, asset;
 		Transform _transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -141,9 +141,10 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeSelf { get { return active; } }
+		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-		public void SetActive(bool value) { activeSelf = value; }
+		public void SetActive(bool value) { active = value; }
 
 		// Components that a script requires come with it, as in Unity.
 		public T AddComponent<T>() where T : Component
@@ -210,7 +211,7 @@ namespace UnityEngine
 		internal GameObject clone(Dictionary<object, object> map)
 		{
 			GameObject copy = new GameObject(name.EndsWith("(Clone)") ? name : name + "(Clone)");
-			copy.activeSelf = activeSelf;
+			copy.active = active;
 			map[this] = copy;
 			map[transform] = copy.transform;
 			copy.transform.localPosition = transform.localPosition;
