@@ -62,12 +62,13 @@ public static class Scenes
 		for (int i = 0; i < 6; i++)
 		{
 			GameObject cube = obj("fallingCube" + i, Vector3.zero, container);
-			cube.AddComponent<MeshRenderer>();
+			GameObject mesh = obj("mesh", Vector3.zero, cube);
+			mesh.AddComponent<MeshRenderer>();
 			FallingCubes f = cube.AddComponent<FallingCubes>();
 			f.minX = -8; f.maxX = 8; f.minY = -8; f.maxY = 8; f.zdepth = 10; f.zdepth_credits = 5;
 			f.minScale = 0.5f; f.maxScale = 2; f.minSpeed = 1; f.maxSpeed = 3;
 			f.containerGO = container; f.lightsGO = lights;
-			FallingCubesRotate r = cube.AddComponent<FallingCubesRotate>();
+			FallingCubesRotate r = mesh.AddComponent<FallingCubesRotate>();
 			r.rx = 1; r.ry = i % 3; r.rz = 0.5f; r.rotSpeed = 30;
 		}
 

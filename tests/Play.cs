@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -10,6 +11,18 @@ using Xunit;
 // Starts the game as the example does, on a fresh save folder, and types commands into it.
 public static class Play
 {
+	static FieldInfo[] statics = typeof(GameManager).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+	static object[] fresh;
+
+	static object copy(object v) { return v is Array ? ((Array)v).Clone() : v; }
+
+	// GameManager's statics as a new process has them, before its constructor loads any prefs.
+	static Play()
+	{
+		Application.persistentDataPath = newSaveFolder();
+		fresh = statics.Select(f => f.GetValue(null)).Select(v => v is int[][] ? ((int[][])v).Select(a => (int[])a.Clone()).ToArray() : copy(v)).ToArray();
+	}
+
 	public static string newSaveFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "blockpuzzle-tests", Guid.NewGuid().ToString("N"));
@@ -21,7 +34,10 @@ public static class Play
 	public static void boot(string save = null, bool editor = false, bool clear = false, string data = null)
 	{
 		Application.persistentDataPath = save ?? newSaveFolder();
-		typeof(GameManager).TypeInitializer.Invoke(null, null);
+		for (int i = 0; i < statics.Length; i++)
+			statics[i].SetValue(null, fresh[i] is int[][] ? ((int[][])fresh[i]).Select(a => (int[])a.Clone()).ToArray() : copy(fresh[i]));
+		GameManager.loadPrefs();
+		GameManager.addUpStarsWon();
 		typeof(MenuButton).GetField("levelLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		Host.boot(editor, false, clear, Application.persistentDataPath, data);
 	}
