@@ -42,6 +42,25 @@ public static class Play
 		Host.boot(editor, false, clear, Application.persistentDataPath, data);
 	}
 
+	// A data folder holding just this level file, as the editor saves it.
+	public static string levelFolder(int difficulty, int level, string xml)
+	{
+		string data = newSaveFolder();
+		Directory.CreateDirectory(Path.Combine(data, "Resources", "Levels"));
+		if (xml != null) File.WriteAllText(Path.Combine(data, "Resources", "Levels", "ftb_" + difficulty + "_" + level + ".xml"), xml);
+		return data;
+	}
+
+	// Opens a level straight from boot, as the level menu does.
+	public static StartLevel open(int difficulty, int level)
+	{
+		GameManager.currentDifficulty = difficulty;
+		GameManager.currentLevel = level;
+		Application.LoadLevel("startLevel");
+		Host.settle();
+		return UnityEngine.Object.FindObjectOfType<StartLevel>();
+	}
+
 	public static void run(params string[] commands)
 	{
 		foreach (string c in commands) Host.command(c);
