@@ -185,6 +185,9 @@ public static class Host
 		System.Text.StringBuilder s = new System.Text.StringBuilder("  form (tiles on, cell x,z):");
 		foreach (Vector3 v in sl.fp.getTileList()) s.Append(" tile_" + (int)(v.z * GameManager.gridSize + v.x) + "(" + v.x + "," + v.z + ")");
 		s.Append("\n  layers " + sl.fp.getLayers() + "\n");
+		Vector3 eye = Camera.main.transform.position;
+		s.Append("  view: distance " + cell(eye.magnitude) + ", " + cell(90 - Vector3.Angle(eye, Vector3.up)) + " degrees above the floor, camera "
+			+ (GameManager.isCameraLocked ? "locked" : "free") + ", edges " + (GameManager.showEdges ? "shown" : "hidden") + "\n");
 		Vector3 c = sl.fp.getCentre();
 		foreach (PlayingPiece p in sl.pieceList)
 		{

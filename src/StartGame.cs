@@ -1,4 +1,5 @@
 using UnityEngine;
+using Soomla.Store;
 
 public class StartGame : MonoBehaviour {
 	public AudioClip menuMusic;
@@ -29,7 +30,27 @@ public class StartGame : MonoBehaviour {
 		GameManager.setSounds(menuMusic, gameMusic, buttonOverSound, buttonPressSound, whooshSound, pickupSound, putdownSound);
 		GameManager.setColours(menuColourNormal, menuColourOver, menuColourLocked);
 		GameManager.FallingCubeContainer = FallingCubeContainer;
+		StoreEvents.OnSoomlaStoreInitialized += onStoreReady;
+		StoreEvents.OnCurrencyBalanceChanged += onCurrencyBalanceChanged;
+		StoreEvents.OnGoodBalanceChanged += onGoodBalanceChanged;
+		SoomlaStore.Initialize(new MyStoreAssets());
 		GameManager.savePrefs();
 		Application.LoadLevel("startMenu");
+	}
+
+	private static void onStoreReady() {
+		GameManager.unlockPrice = "$" + ((PurchaseWithMarket)MyStoreAssets.UNLOCK.PurchaseType).MarketItem.Price.ToString("0.00");
+		GameManager.hintsPrice = "$" + ((PurchaseWithMarket)MyStoreAssets.HINT_PACK.PurchaseType).MarketItem.Price.ToString("0.00");
+		GameManager.numHints = StoreInventory.GetItemBalance(MyStoreAssets.HINT_CURRENCY_ID);
+		GameManager.gameUnlocked = StoreInventory.GetItemBalance(MyStoreAssets.PURCHASE_UNLOCK_ID) > 0;
+		GameManager.storeReady = true;
+	}
+
+	private static void onCurrencyBalanceChanged(VirtualCurrency currency, int balance, int amountAdded) {
+		GameManager.numHints = balance;
+	}
+
+	private static void onGoodBalanceChanged(VirtualGood good, int balance, int amountAdded) {
+		GameManager.gameUnlocked = StoreInventory.GetItemBalance(MyStoreAssets.PURCHASE_UNLOCK_ID) > 0;
 	}
 }

@@ -65,14 +65,9 @@ public class EditorTests
 		Assert.False(fm.parseXMLFile("plans", "missing.xml", square));
 	}
 
-	const string stacked = "<ftb><floorplan layers=\"2\"><square x=\"0\" y=\"0\" z=\"0\"/><square x=\"1\" y=\"0\" z=\"0\"/><square x=\"2\" y=\"0\" z=\"0\"/></floorplan>"
-		+ "<piece hintorder=\"0\"><cube x=\"0\" y=\"1\" z=\"0\"/><cube x=\"1\" y=\"1\" z=\"0\"/><cube x=\"2\" y=\"1\" z=\"0\"/></piece>"
-		+ "<piece hintorder=\"0\"><cube x=\"0\" y=\"0\" z=\"0\"/></piece>"
-		+ "<piece hintorder=\"0\"><cube x=\"1\" y=\"0\" z=\"0\"/><cube x=\"2\" y=\"0\" z=\"0\"/></piece></ftb>";
-
 	static StartLevel openStacked()
 	{
-		Play.boot(editor: true, data: Play.levelFolder(0, 1, stacked));
+		Play.boot(editor: true, data: Play.levelFolder(0, 1, Play.stacked));
 		return Play.open(0, 1);
 	}
 
@@ -109,6 +104,7 @@ public class EditorTests
 	public void hintOrderPutsTheBottomPiecesFirst()
 	{
 		StartLevel sl = openStacked();
+		sl.pieceList.ForEach(p => p.hintOrder = 9);
 		Play.run("tap 100 230");
 		Assert.Equal(2, sl.pieceList[0].hintOrder);
 		Assert.Equal(new[] { 0, 1 }, sl.pieceList.Skip(1).Select(p => p.hintOrder).OrderBy(h => h));

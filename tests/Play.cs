@@ -34,6 +34,7 @@ public static class Play
 	public static void boot(string save = null, bool editor = false, bool clear = false, string data = null)
 	{
 		Application.persistentDataPath = save ?? newSaveFolder();
+		Soomla.Store.SoomlaStore.setPaidForTests(false);
 		for (int i = 0; i < statics.Length; i++)
 			statics[i].SetValue(null, fresh[i] is int[][] ? ((int[][])fresh[i]).Select(a => (int[])a.Clone()).ToArray() : copy(fresh[i]));
 		GameManager.loadPrefs();
@@ -41,6 +42,12 @@ public static class Play
 		typeof(MenuButton).GetField("levelLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		Host.boot(editor, false, clear, Application.persistentDataPath, data);
 	}
+
+	// A 3x1 form of two layers: a bar on top of a single cube and a pair.
+	public const string stacked = "<ftb><floorplan layers=\"2\"><square x=\"0\" y=\"0\" z=\"0\"/><square x=\"1\" y=\"0\" z=\"0\"/><square x=\"2\" y=\"0\" z=\"0\"/></floorplan>"
+		+ "<piece hintorder=\"2\"><cube x=\"0\" y=\"1\" z=\"0\"/><cube x=\"1\" y=\"1\" z=\"0\"/><cube x=\"2\" y=\"1\" z=\"0\"/></piece>"
+		+ "<piece hintorder=\"0\"><cube x=\"0\" y=\"0\" z=\"0\"/></piece>"
+		+ "<piece hintorder=\"1\"><cube x=\"1\" y=\"0\" z=\"0\"/><cube x=\"2\" y=\"0\" z=\"0\"/></piece></ftb>";
 
 	// A data folder holding just this level file, as the editor saves it.
 	public static string levelFolder(int difficulty, int level, string xml)
@@ -69,5 +76,5 @@ public static class Play
 	public static string scene { get { return Application.loadedLevelName; } }
 	public static string show() { return Host.show(); }
 	public static T find<T>(string label) { return Host.find(label).GetComponent<T>(); }
-	public static bool on(string label) { try { Host.find(label); return true; } catch (ArgumentException) { return false; } }
+	public static bool on(string label) { try { Host.screenPoint(Host.find(label)); return true; } catch (ArgumentException) { return false; } }
 }
