@@ -24,7 +24,7 @@ public class EditorTests
 		Assert.Equal(6, sl.fp.getTileList().Count);
 		Assert.Equal(2, sl.fp.getLayers());
 		Assert.Equal(20, GameObject.Find("floorplan/edges").transform.childCount);
-		Play.run("tap 190 770", "tap 100 330");
+		Play.run("tap 190 769", "tap 100 330");
 		Assert.Equal(8, sl.pieceList.Count);
 		Assert.Equal(12, sl.pieceList.Sum(p => p.getCubeList().Count));
 		Vector3 assembled = sl.pieceList[0].getPos();
