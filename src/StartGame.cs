@@ -51,6 +51,8 @@ public class StartGame : MonoBehaviour {
 	}
 
 	private static void onGoodBalanceChanged(VirtualGood good, int balance, int amountAdded) {
-		GameManager.gameUnlocked = StoreInventory.GetItemBalance(MyStoreAssets.PURCHASE_UNLOCK_ID) > 0;
+		if (good.ItemId == MyStoreAssets.PURCHASE_UNLOCK_ID) {
+			GameManager.gameUnlocked = balance > 0;
+		}
 	}
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		// Called with a scene's name when the game loads it; builds that scene's objects.
 		public static Action<string> buildScene;
-		public static Action lateTick;
 		public static bool quit;
 		public const float frameTime = 1f / 30;
 
@@ -95,7 +94,6 @@ namespace UnityEngine
 				GUI.changed = false;
 				call(m, "OnGUI");
 			}
-			if (lateTick != null) lateTick();
 			tapAt = null; Input.down = Input.up = false; Input.key = KeyCode.None; Input.wheel = 0;
 
 			while (toDestroy.Count > 0)
