@@ -99,10 +99,11 @@ public static class Host
 	public static Vector3 screenPoint(GameObject go)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height)
-			throw new ArgumentException(go.name + " is not on screen");
+		if (!onScreen(p)) throw new ArgumentException(go.name + " is not on screen");
 		return new Vector3(p.x, p.y, 0);
 	}
+
+	static bool onScreen(Vector3 p) { return p.z > 0 && p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height; }
 
 	public static void click(GameObject go)
 	{
@@ -157,8 +158,7 @@ public static class Host
 		{
 			TextMesh t = go.GetComponent<TextMesh>();
 			if (t == null || !go.activeInHierarchy || t.text.Length == 0) continue;
-			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-			if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) continue;
+			if (!onScreen(cam.WorldToScreenPoint(go.transform.position))) continue;
 			Renderer r = go.GetComponent<Renderer>();
 			s.Append("  ").Append(r == null || r.enabled ? "\"" + t.text + "\"" : go.name);
 			foreach (Renderer mark in go.marks()) s.Append(" [" + mark.gameObject.name + "]");

@@ -65,16 +65,10 @@ public class EditorTests
 		Assert.False(fm.parseXMLFile("plans", "missing.xml", square));
 	}
 
-	static StartLevel openStacked()
-	{
-		Play.boot(editor: true, data: Play.levelFolder(0, 1, Play.stacked));
-		return Play.open(0, 1);
-	}
-
 	[Fact]
 	public void cubeListRepeatsEachTileOnEveryLayer()
 	{
-		StartLevel sl = openStacked();
+		StartLevel sl = Play.openStacked(true);
 		List<Vector3> cubes = sl.fp.getCubeList();
 		Assert.Equal(6, cubes.Count);
 		Assert.Equal(3, cubes.Count(v => v.y == 1));
@@ -83,7 +77,7 @@ public class EditorTests
 	[Fact]
 	public void possibleCubesSkipTheGridEdge()
 	{
-		StartLevel sl = openStacked();
+		StartLevel sl = Play.openStacked(true);
 		PlayingPiece single = sl.pieceList[1];
 		List<Vector3> free = single.getPossibleCubes(new List<Vector3> { new Vector3(-1, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, 0, -1) });
 		Assert.Equal(new[] { new Vector3(1, 0, 0), new Vector3(0, 1, 0) }, free);
@@ -92,7 +86,7 @@ public class EditorTests
 	[Fact]
 	public void clickedCubeMovesOnButNeverEmptiesAPiece()
 	{
-		StartLevel sl = openStacked();
+		StartLevel sl = Play.openStacked(true);
 		Play.run("click cube_0");
 		Assert.Single(sl.pieceList[1].getCubeList());
 		Play.run("click cube_1");
@@ -103,7 +97,7 @@ public class EditorTests
 	[Fact]
 	public void hintOrderPutsTheBottomPiecesFirst()
 	{
-		StartLevel sl = openStacked();
+		StartLevel sl = Play.openStacked(true);
 		sl.pieceList.ForEach(p => p.hintOrder = 9);
 		Play.run("tap 100 230");
 		Assert.Equal(2, sl.pieceList[0].hintOrder);

@@ -68,6 +68,19 @@ public static class Play
 		return UnityEngine.Object.FindObjectOfType<StartLevel>();
 	}
 
+	public static StartLevel openStacked(bool editor, int level = 1)
+	{
+		boot(editor: editor, data: levelFolder(0, level, stacked));
+		return open(0, level);
+	}
+
+	// Where a piece's cubes are, as cells (x, layer, z) of the form.
+	public static string cells(PlayingPiece p, StartLevel sl)
+	{
+		Vector3 c = sl.fp.getCentre();
+		return string.Join(" ", p.getCubeList(true).Select(v => new Vector3(Mathf.RoundToInt(v.x + c.x), Mathf.RoundToInt(v.y + c.y), Mathf.RoundToInt(v.z + c.z)).ToString()));
+	}
+
 	public static void run(params string[] commands)
 	{
 		foreach (string c in commands) Host.command(c);

@@ -4,22 +4,10 @@ using Xunit;
 
 public class PlayRuleTests
 {
-	static StartLevel openStacked(int level = 1)
-	{
-		Play.boot(data: Play.levelFolder(0, level, Play.stacked));
-		return Play.open(0, level);
-	}
-
-	static string cells(PlayingPiece p, StartLevel sl)
-	{
-		Vector3 c = sl.fp.getCentre();
-		return string.Join(" ", p.getCubeList(true).Select(v => new Vector3(Mathf.RoundToInt(v.x + c.x), Mathf.RoundToInt(v.y + c.y), Mathf.RoundToInt(v.z + c.z)).ToString()));
-	}
-
 	[Fact]
 	public void starsFollowMovesPerPieceAndTheBestIsKept()
 	{
-		StartLevel sl = openStacked(20);
+		StartLevel sl = Play.openStacked(false, 20);
 		foreach (PlayingPiece p in sl.pieceList) p.hint(sl.fp.getPos());
 		Play.run("wait 1");
 		EndGameMenu egm = Object.FindObjectOfType<EndGameMenu>();
@@ -37,11 +25,11 @@ public class PlayRuleTests
 	[Fact]
 	public void dropRestsOnTheFloorOrOnAnotherPieceAndACellMissingIsNotComplete()
 	{
-		StartLevel sl = openStacked();
+		StartLevel sl = Play.openStacked(false);
 		Play.run("drag piece_1 tile_0");
-		Assert.Equal("(0.0, 0.0, 0.0)", cells(sl.pieceList[1], sl));
+		Assert.Equal("(0.0, 0.0, 0.0)", Play.cells(sl.pieceList[1], sl));
 		Play.run("drag piece_0 tile_0");
-		Assert.Equal("(0.0, 1.0, 0.0) (1.0, 1.0, 0.0) (2.0, 1.0, 0.0)", cells(sl.pieceList[0], sl));
+		Assert.Equal("(0.0, 1.0, 0.0) (1.0, 1.0, 0.0) (2.0, 1.0, 0.0)", Play.cells(sl.pieceList[0], sl));
 		Assert.Equal(2, GameManager.movesTaken);
 		Assert.False(sl.isPuzzleComplete(true));
 		Assert.False(GameManager.isComplete);
@@ -50,16 +38,16 @@ public class PlayRuleTests
 	[Fact]
 	public void onePieceCellOverTheFormIsEnoughToPlace()
 	{
-		StartLevel sl = openStacked();
+		StartLevel sl = Play.openStacked(false);
 		Play.run("drag piece_2 tile_2");
 		Assert.Equal(1, GameManager.movesTaken);
-		Assert.Equal("(2.0, 0.0, 0.0) (3.0, 0.0, 0.0)", cells(sl.pieceList[2], sl));
+		Assert.Equal("(2.0, 0.0, 0.0) (3.0, 0.0, 0.0)", Play.cells(sl.pieceList[2], sl));
 	}
 
 	[Fact]
 	public void hintsGoInHintOrderAndNoneAtTheBound()
 	{
-		StartLevel sl = openStacked();
+		StartLevel sl = Play.openStacked(false);
 		Soomla.Store.StoreInventory.GiveItem(MyStoreAssets.HINT_CURRENCY_ID, 3);
 		sl.pieceList[0].hintOrder = 100;
 		sl.useHint();
@@ -70,8 +58,8 @@ public class PlayRuleTests
 		Assert.False(sl.pieceList[0].isHinted);
 		Assert.Equal(1, GameManager.numHints);
 		Play.run("wait 1");
-		string hinted = cells(sl.pieceList[1], sl);
+		string hinted = Play.cells(sl.pieceList[1], sl);
 		sl.pieceList[1].rotate(90, false);
-		Assert.Equal(hinted, cells(sl.pieceList[1], sl));
+		Assert.Equal(hinted, Play.cells(sl.pieceList[1], sl));
 	}
 }

@@ -9,12 +9,6 @@ public class PlayTests
 	public static readonly string[] solveEasy1 = { "drag piece_7 tile_52", "drag piece_6 tile_67", "drag piece_5 tile_90", "drag piece_4 tile_76",
 		"drag piece_3 tile_51", "drag piece_2 tile_75", "drag piece_1 tile_77", "drag piece_0 tile_55" };
 
-	static string cells(PlayingPiece p, StartLevel sl)
-	{
-		Vector3 c = sl.fp.getCentre();
-		return string.Join(" ", p.getCubeList(true).Select(v => new Vector3(Mathf.RoundToInt(v.x + c.x), Mathf.RoundToInt(v.y + c.y), Mathf.RoundToInt(v.z + c.z)).ToString()));
-	}
-
 	static Color colour(PlayingPiece p) { return p.piece.GetComponentInChildren<Cube>().renderer.material.color; }
 
 	[Fact]
@@ -33,7 +27,7 @@ public class PlayTests
 		Play.run("drag piece_7 tile_52");
 		Assert.Equal(1, GameManager.movesTaken);
 		Assert.Equal(sl.pieceColours[7].b, colour(p7).b);
-		Assert.StartsWith("(4.0, 0.0, 4.0)", cells(p7, sl));
+		Assert.StartsWith("(4.0, 0.0, 4.0)", Play.cells(p7, sl));
 		Assert.Same(GameManager.putdownSound, Camera.main.audio.lastOneShot);
 		Vector3 ring = sl.pieceList[0].ringPos;
 		Play.run("drag piece_0 300 200");
@@ -50,11 +44,11 @@ public class PlayTests
 		Assert.Contains("label \"90\"", string.Join("\n", Engine.drawnGUI));
 		PlayingPiece p = sl.pieceList.First(x => x.getCubeList().Select(v => v.x).Distinct().Count() > 1);
 		Play.run("drag " + p.name + " tile_66");
-		string before = cells(p, sl);
+		string before = Play.cells(p, sl);
 		Play.run("tap 100 1450");
-		Assert.NotEqual(before, cells(p, sl));
+		Assert.NotEqual(before, Play.cells(p, sl));
 		Play.run("tap 100 1450", "tap 100 1450", "tap 100 1450");
-		Assert.Equal(before, cells(p, sl));
+		Assert.Equal(before, Play.cells(p, sl));
 	}
 
 	[Fact]
