@@ -157,7 +157,9 @@ namespace Soomla.Store
 		{
 			Dictionary<string, int> values = Soomla.KeyValueStorage.load();
 			VirtualItem item = SoomlaStore.items[itemId];
-			int balance = GetItemBalance(itemId) + amount;
+			int balance;
+			values.TryGetValue(itemId, out balance);
+			balance += amount;
 			// A lifetime good is owned once.
 			if (item is LifetimeVG) balance = Math.Min(balance, 1);
 			values[itemId] = balance;

@@ -25,6 +25,7 @@ namespace UnityEngine
 		{
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject clone = ((GameObject)original).clone(map);
+			if (!clone.name.EndsWith("(Clone)")) clone.name += "(Clone)";
 			foreach (object c in map.Values)
 				if (c is Component && !(c is Transform)) GameObject.remap((Component)c, map);
 			clone.transform.position = position;
@@ -210,7 +211,7 @@ namespace UnityEngine
 		// are pointed at the copies, as Instantiate does.
 		internal GameObject clone(Dictionary<object, object> map)
 		{
-			GameObject copy = new GameObject(name.EndsWith("(Clone)") ? name : name + "(Clone)");
+			GameObject copy = new GameObject(name);
 			copy.active = active;
 			map[this] = copy;
 			map[transform] = copy.transform;
@@ -227,9 +228,7 @@ namespace UnityEngine
 				}
 			foreach (Transform child in transform)
 			{
-				GameObject cc = child.gameObject.clone(map);
-				cc.name = child.gameObject.name;
-				cc.transform.setParent(copy.transform, false);
+				child.gameObject.clone(map).transform.setParent(copy.transform, false);
 			}
 			return copy;
 		}
