@@ -167,6 +167,8 @@ public class CameraController : MonoBehaviour {
 				touchDelta.y = -touchDelta.y * ySpeed * 0.002f;
 				
 				currentPos = touchDelta;
+			} else if (myTouch.phase == TouchPhase.Stationary) {
+				currentPos = Vector3.zero;
 			}
 		}
 		

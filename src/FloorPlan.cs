@@ -77,7 +77,7 @@ public class FloorPlan : ScriptableObject
 
         Vector3 existingSquare = Vector3.zero;
 
-        // With no saved squares the cursor stays at the origin, so tile (0,0,0) is marked on.
+        // With no saved squares no tile is marked on.
         if (square != null)
         {
             int.TryParse(square.Attributes["x"].Value, out x);
@@ -98,7 +98,7 @@ public class FloorPlan : ScriptableObject
 				Tile tileScript = tile.GetComponentInChildren<Tile>();
 				if (tileScript != null)
 				{
-					tileScript.setData(num, existingSquare == v, this);
+					tileScript.setData(num, square != null && existingSquare == v, this);
 					// The cursor stops on the last square, which is harmless because that position
 					// has already been passed.
 					if (existingSquare == v && square != null && square.NextSibling != null)

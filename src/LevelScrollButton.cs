@@ -14,12 +14,16 @@ public class LevelScrollButton : MenuButton {
 	
 	public float scrollAmount;
 	private LevelMenuBuilder lmb;
+	private float levelParentX;
+	private float backgroundX;
 
 	public override void Start () {
 		base.Start();
 		
 		if (levelParent != null) {
 			lmb = levelParent.GetComponentInChildren<LevelMenuBuilder>();
+			levelParentX = levelParent.transform.localPosition.x;
+			backgroundX = background.transform.localPosition.x;
 			// An empty scroll type leaves the page as is and only sets which arrows are visible.
 			showButtons(string.Empty);
 		}
@@ -36,15 +40,15 @@ public class LevelScrollButton : MenuButton {
 					showButtons("left");
 					// Moving the parent right by pageSpacing brings the previous page into view,
 					// matching the per-page offset used when building.
-					LeanTween.moveLocalX(levelParent, levelParent.transform.position.x + lmb.pageSpacing, delay).setEase(LeanTweenType.easeOutExpo);
-					LeanTween.moveLocalX(background, background.transform.position.x + scrollAmount, delay).setEase(LeanTweenType.easeOutExpo);
+					LeanTween.moveLocalX(levelParent, levelParentX - (lmb.currentPage-1) * lmb.pageSpacing, delay).setEase(LeanTweenType.easeOutExpo);
+					LeanTween.moveLocalX(background, backgroundX - (lmb.currentPage-1) * scrollAmount, delay).setEase(LeanTweenType.easeOutExpo);
 				}
 				break;
 			case ">>":
 				if (levelParent != null && lmb.currentPage < lmb.numberOfPages) {
 					showButtons("right");
-					LeanTween.moveLocalX(levelParent, levelParent.transform.position.x - lmb.pageSpacing, delay).setEase(LeanTweenType.easeOutExpo);
-					LeanTween.moveLocalX(background, background.transform.position.x - scrollAmount, delay).setEase(LeanTweenType.easeOutExpo);
+					LeanTween.moveLocalX(levelParent, levelParentX - (lmb.currentPage-1) * lmb.pageSpacing, delay).setEase(LeanTweenType.easeOutExpo);
+					LeanTween.moveLocalX(background, backgroundX - (lmb.currentPage-1) * scrollAmount, delay).setEase(LeanTweenType.easeOutExpo);
 				}
 				break;
 			default:

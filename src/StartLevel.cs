@@ -222,15 +222,15 @@ public class StartLevel : MonoBehaviour {
 	private void calculateAllHints() {
 		for (GameManager.currentLevel = 72; GameManager.currentLevel <= 100; GameManager.currentLevel++) {
 			destroyPieces();
-			// The floor plan is destroyed before the reload. If a level file is missing, fp and
-			// pieceList stay empty and calcHintOrder runs on nothing.
+			// The floor plan is destroyed before the reload. If a level file is missing, pieceList
+			// stays empty, calcHintOrder runs on nothing and nothing is saved.
 			Destroy(fp);
 			filename = "Levels/ftb_" + GameManager.currentDifficulty + "_" + GameManager.currentLevel;
 			TextAsset asset = (TextAsset)Resources.Load(filename, typeof(TextAsset));
 			if (asset!=null) {
 				loadLevel(asset);
 			}
-			if (calcHintOrder()) {
+			if (calcHintOrder() && asset!=null) {
 				saveLevel(filename);
 			}
 		} 
@@ -537,8 +537,8 @@ public class StartLevel : MonoBehaviour {
 	private void explodePieces(bool ring) {
 		Vector3 offset = Vector3.zero;
 		// Integer division before the conversion: with 7 pieces the step is 51 degrees, not 51.43,
-		// so the ring leaves a small gap. With an empty piece list this divides by zero.
-		float deltaAngle = Mathf.Deg2Rad * (360/ pieceList.Count);
+		// so the ring leaves a small gap. An empty piece list is taken as one piece.
+		float deltaAngle = Mathf.Deg2Rad * (360/ Mathf.Max(1, pieceList.Count));
 		float angle = 0;
 		float radius = fp.getRadius();
 		foreach (PlayingPiece p in pieceList) {

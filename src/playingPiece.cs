@@ -155,6 +155,7 @@ public void clear() {
 	
 	Destroy(piece.gameObject);
 	piece = null;
+	Destroy(shadow);
 	
 	// cubeList is only created in init, so it must have run before clear gets here.
 	cubeList.Clear();

@@ -102,5 +102,10 @@ public class EditorTests
 		Play.run("tap 100 230");
 		Assert.Equal(2, sl.pieceList[0].hintOrder);
 		Assert.Equal(new[] { 0, 1 }, sl.pieceList.Skip(1).Select(p => p.hintOrder).OrderBy(h => h));
+		string levels = Path.Combine(Application.dataPath, "Resources", "Levels");
+		File.WriteAllText(Path.Combine(levels, "ftb_0_73.xml"), Play.stacked.Replace("hintorder=\"0\"", "hintorder=\"9\"").Replace("hintorder=\"2\"", "hintorder=\"9\""));
+		Play.run("tap 100 630");
+		Assert.DoesNotContain("hintorder=\"9\"", File.ReadAllText(Path.Combine(levels, "ftb_0_73.xml")));
+		Assert.False(File.Exists(Path.Combine(levels, "ftb_0_72.xml")));
 	}
 }

@@ -5,6 +5,14 @@ using Xunit;
 
 public class MenuTests
 {
+	// A second press while the first scroll is still under way.
+	static void pressTwice(string label)
+	{
+		Engine.pointer(Host.screenPoint(Host.find(label)));
+		for (int i = 0; i < 2; i++) { Engine.press(); Engine.step(); Engine.release(); Engine.step(); }
+		Host.settle();
+	}
+
 	[Fact]
 	public void bootHandsSettingsToGameManagerAndOpensStartMenu()
 	{
@@ -81,6 +89,11 @@ public class MenuTests
 		Assert.False(Play.on("<<"));
 		Play.run("click level_21");
 		Assert.Equal("levelMenu", Play.scene);
+		Transform levels = GameObject.Find("levels").transform;
+		pressTwice(">>");
+		Assert.Equal(-40, levels.localPosition.x, 3);
+		pressTwice("<<");
+		Assert.Equal(0, levels.localPosition.x, 3);
 		Play.run("click >>", "click >>", "click >>");
 		Assert.False(Play.on(">>"));
 		Assert.True(Play.on("level_100"));

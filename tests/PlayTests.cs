@@ -76,6 +76,12 @@ public class PlayTests
 		Play.run("tap 1900 1450");
 		Assert.False(GameManager.showEdges);
 		Assert.True(GameObject.Find("floorplan/edges").transform.position.y > 90);
+		Engine.touch(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(100, 0) });
+		Engine.step();
+		Vector3 held = cam.position;
+		Engine.touch(new Touch { phase = TouchPhase.Stationary });
+		Play.run("wait 1");
+		Assert.Equal(held, cam.position);
 	}
 
 	[Fact]

@@ -50,7 +50,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray()) go.destroyNow();
 			objects.Clear(); toDestroy.Clear(); invokes.Clear();
 			pendingScene = null; quit = false; tapAt = null; hover = pressed = null;
-			Input.held = Input.down = Input.up = false; Input.wheel = 0; Input.key = KeyCode.None;
+			Input.held = Input.down = Input.up = false; Input.wheel = 0; Input.key = KeyCode.None; Input.touches = new Touch[0];
 			Time.time = 0;
 			Application.loadedLevelName = null;
 			LeanTween.reset();
@@ -62,6 +62,8 @@ namespace UnityEngine
 		public static void key(KeyCode k) { Input.key = k; }
 		public static void scroll(float amount) { Input.wheel = amount; }
 		public static void tap(float x, float y) { tapAt = new Vector3(x, y, 0); }
+		// The fingers on the screen until the next call.
+		public static void touch(params Touch[] fingers) { Input.touches = fingers; }
 
 		public static void run(float seconds)
 		{

@@ -47,13 +47,14 @@ namespace UnityEngine
 		internal static bool held, down, up;
 		internal static KeyCode key;
 		internal static float wheel;
+		internal static Touch[] touches = new Touch[0];
 
 		public static Vector3 mousePosition { get { return position; } }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetKeyDown(KeyCode k) { return k == key; }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touches"); }
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
 
 		// Mouse axes are the pointer's movement this frame at Unity's default sensitivity.
 		public static float GetAxis(string axis)
