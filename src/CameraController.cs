@@ -26,7 +26,7 @@ public class CameraController : MonoBehaviour {
 	
 		// Start at equal height and back distance, i.e. 45 degrees above the floor, for distance
 		// 40 that is (0, 40, -40).
-		GetComponent<Transform>().transform.position = new Vector3(0, distance, -distance);
+		transform.position = new Vector3(0, distance, -distance);
 		
 		// Assumes a StartLevel exists in the scene; without one sl is null and the fp check
 		// throws.

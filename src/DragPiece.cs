@@ -170,8 +170,7 @@ public class DragPiece : MonoBehaviour {
 		// Keeps the snap grid aligned with the floor plan centre, e.g. centre x 0.5 gives snapped
 		// x values 0.5, 1.5, 2.5.
 		Vector3 delta = new Vector3((calcPos.x)%gridSize, 0, (calcPos.z)%gridSize);
-		Vector3 snapPos = new Vector3((float)Mathf.RoundToInt(newPos.x-delta.x), 0, (float)Mathf.RoundToInt(newPos.z-delta.z)) + delta;
-		return snapPos;
+		return new Vector3(Mathf.RoundToInt(newPos.x-delta.x), 0, Mathf.RoundToInt(newPos.z-delta.z)) + delta;
 	}
 	
 	void pieceDropped() {

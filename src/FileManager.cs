@@ -57,8 +57,7 @@ public class FileManager : MonoBehaviour
 		print ("Reading "+path+"/"+filename);
 		if (File.Exists(path+"/"+filename))
 		{
-			string text = File.ReadAllText(path+"/"+filename);
-			return text;
+			return File.ReadAllText(path+"/"+filename);
 		}
 		print ("The file "+path+"/"+filename+" does not exist");
 		return null;

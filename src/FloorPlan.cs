@@ -28,7 +28,7 @@ public class FloorPlan : ScriptableObject
         // A missing or unparsable "layers" value leaves 0, which the clamp then lifts to 1; values
         // above 6 become 6.
         int.TryParse(floorplanContent.Attributes["layers"].Value, out numLayers);
-        numLayers = (int)Mathf.Clamp((float)numLayers, 1f, 6f);
+        numLayers = (int)Mathf.Clamp(numLayers, 1f, 6f);
 
         // Every child node is read as a square, so each must carry x, y and z attributes or the
         // attribute lookup fails.
@@ -54,8 +54,7 @@ public class FloorPlan : ScriptableObject
 
 		// Shifting the root by the negated centre puts the middle of the plan at the world origin,
 		// e.g. tiles spanning x 2..7 give a centre x of 4.5.
-		Vector3 centre = getCentre ();
-		floorplan.transform.position = -centre;
+		floorplan.transform.position = -getCentre ();
 		buildEdges ();
 	}
 	
@@ -64,7 +63,7 @@ public class FloorPlan : ScriptableObject
 		init (edgePrefab);
 
         int.TryParse(floorplanContent.Attributes["layers"].Value, out numLayers);
-        numLayers = (int)Mathf.Clamp((float)numLayers, 1f, 6f);
+        numLayers = (int)Mathf.Clamp(numLayers, 1f, 6f);
 		
 		// The saved squares are walked as a cursor in step with the full grid, so they must be
 		// listed in the same row-then-column order the grid loop visits; a square out of that
@@ -114,8 +113,7 @@ public class FloorPlan : ScriptableObject
 			}
 		}
 		
-		Vector3 centre = getCentre ();
-		floorplan.transform.position = -centre;
+		floorplan.transform.position = -getCentre ();
 		buildEdges ();
 	}
 
@@ -168,8 +166,7 @@ public class FloorPlan : ScriptableObject
 			}
 		}
 
-		Vector3 centre = getCentre ();
-		floorplan.transform.position = -centre;
+		floorplan.transform.position = -getCentre ();
 	}
 	
 	/// <summary>
@@ -296,9 +293,7 @@ public class FloorPlan : ScriptableObject
     /// </summary>
     public List<Vector3> getCubeList()
     {
-        List<Vector3> cubeNums = new List<Vector3>();
-
-        cubeNums = getTileList();
+        List<Vector3> cubeNums = getTileList();
 
         int num = cubeNums.Count;
 
@@ -348,9 +343,7 @@ public class FloorPlan : ScriptableObject
 			zMax = Mathf.Max(zMax, square.transform.localPosition.z);
 		}
 		
-		Vector3 centre = new Vector3 (xMin + (xMax - xMin)/2.0f, 0.01f, zMin + (zMax - zMin)/2.0f);
-
-		return centre;
+		return new Vector3 (xMin + (xMax - xMin)/2.0f, 0.01f, zMin + (zMax - zMin)/2.0f);
 	}
 	
 	/// <summary>

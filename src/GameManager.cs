@@ -88,10 +88,10 @@ public static class GameManager
 		
 	static GameManager()
 	{
-       levelStars[0] = new int[numLevels + (1)];
-       levelStars[1] = new int[numLevels + (1)];
-       levelStars[2] = new int[numLevels + (1)];
-       levelStars[3] = new int[numLevels + (1)];
+       levelStars[0] = new int[numLevels + 1];
+       levelStars[1] = new int[numLevels + 1];
+       levelStars[2] = new int[numLevels + 1];
+       levelStars[3] = new int[numLevels + 1];
 
 		// Arrays must be allocated before loading, since loadPrefs writes into them.
 		loadPrefs();
@@ -114,7 +114,7 @@ public static class GameManager
 		pickupSound = _pickupSound;
 		putdownSound = _putdownSound;
 
-        GameObject musicObj = GameObject.Find("music") as GameObject;
+        GameObject musicObj = GameObject.Find("music");
 
         musicScript = musicObj.GetComponent<MusicPlayer>();
 

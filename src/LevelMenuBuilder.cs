@@ -38,7 +38,7 @@ public class LevelMenuBuilder : MonoBehaviour
 		// Children are destroyed immediately, not deferred, so childCount drops each pass; with
 		// Destroy this loop would never end.
 		while (transform.childCount > 0) { // destroy any old pages
-			GameObject oldPage = (GameObject) transform.GetChild(0).gameObject;
+			GameObject oldPage = transform.GetChild(0).gameObject;
 			while (oldPage.transform.childCount > 0) {
 				DestroyImmediate(oldPage.transform.GetChild(0).gameObject);
 			}

@@ -171,8 +171,6 @@ public void buildShadow() {
 	shadowTiles.name = "tiles";
 	shadowList = new List<Vector3>();
 	
-	shadowList.Clear();
-	
 	shadowRotY.transform.parent = shadow.transform;
 	shadowTiles.transform.parent = shadowRotY.transform;
 	
@@ -377,8 +375,7 @@ public Vector3 getCentre(bool pivot = false) { // gets centre of piece for setti
 	// Bounds start at min = gridSize and max = 0, so an empty cube list gives centre at piece
 	// position + (gridSize, gridSize, gridSize) minus half of a negative span, not the piece
 	// origin.
-	Vector3 centre = piece.transform.position + new Vector3(minX + x, minY + y, minZ + z);
-	return centre;
+	return piece.transform.position + new Vector3(minX + x, minY + y, minZ + z);
 }	
 
 public Vector3 getPos() {
@@ -472,8 +469,7 @@ Color hsvToRgb(Vector3 hsv) {
 
 	// Zero saturation is a grey with value V, whatever the hue is.
 	if (S == 0.0f) {
-		float C = V;
-		return new Color(C, C, C);
+		return new Color(V, V, V);
 	}
 
 	// standard conversion

@@ -128,7 +128,7 @@ public class StartLevel : MonoBehaviour {
 			GUI.Label (new Rect (originalWidth-110, 290, 60, 20), "Levels " + numLayers.ToString(), uiSkin.label);
 			// Layers are read back from the floor plan every frame and written only when a GUI
 			// control changed this frame.
-			numLayers = (int)GUI.VerticalSlider (new Rect (originalWidth-30, 390, 60, 110), (float)numLayers, 3f, 1f);
+			numLayers = (int)GUI.VerticalSlider (new Rect (originalWidth-30, 390, 60, 110), numLayers, 3f, 1f);
 			if (GUI.changed) {
 				fp.setLayers (numLayers);
 			}
@@ -239,10 +239,9 @@ public class StartLevel : MonoBehaviour {
 	private bool calcHintOrder() {
 		explodePieces (false);
 		List<PlayingPiece> current = new List<PlayingPiece>();
-		List<PlayingPiece> remaining = new List<PlayingPiece>();
 		// This is the live piece list, not a copy. permutations only removes from its own copies,
 		// so pieceList is left unchanged.
-		remaining = pieceList;
+		List<PlayingPiece> remaining = pieceList;
 		bool result = false;
 		if (permutations(current, remaining)) {
 			GameManager.print("Hint order found");
@@ -401,9 +400,8 @@ public class StartLevel : MonoBehaviour {
 	}
 
 	private void makePieces(int numPieces, int numLayers) {
-		List<Vector3> remaining = new List<Vector3>();
 		destroyPieces();
-		remaining = fp.getCubeList ();
+		List<Vector3> remaining = fp.getCubeList ();
 		int count;
 
 		//make the inital pieces
@@ -525,8 +523,8 @@ public class StartLevel : MonoBehaviour {
 			p.setMaterial(goldMaterial);
 		}
 		// Stored stars never go down; netStars is only the gain over the earlier best.
-		int newStars = UnityEngine.Mathf.Max(count, stars);
-		int netStars = UnityEngine.Mathf.Max(0,  count-stars);
+		int newStars = Mathf.Max(count, stars);
+		int netStars = Mathf.Max(0,  count-stars);
 		GameManager.print ("netStars = " + netStars);
 		GameManager.setLevelStars(GameManager.currentLevel, newStars);
 		LeanTween.moveLocalX (endGameMenu, 0f, 1f).setEase (LeanTweenType.easeInOutQuart);
@@ -571,8 +569,7 @@ public class StartLevel : MonoBehaviour {
 				otherPieceList.AddRange(item.getCubeList(true));
 			}
 		}
-		List<Vector3> itemCubes = new List<Vector3>();
-		itemCubes = p.getCubeList (true);
+		List<Vector3> itemCubes = p.getCubeList (true);
 		
 		//loop around to find the first that collides
 		bool loop = true;
@@ -601,8 +598,7 @@ public class StartLevel : MonoBehaviour {
 			layer = layer + 1;
 		}
 		
-		dropHeight = Mathf.Round (dropHeight);
-		return dropHeight;
+		return Mathf.Round (dropHeight);
 	}
 
 	public float getShadowHeight(PlayingPiece p, Vector3 shadow) {
