@@ -185,7 +185,7 @@ public class CameraController : MonoBehaviour {
 			return;
 		}
 		
-		// Prevents camera spazzes caused by extreme values forcomento TouchDelta
+		// Prevents camera spazzes caused by extreme values for TouchDelta
 		currentPos = Vector3.ClampMagnitude(currentPos, maximumRotationSpeed);
 		
 		//Apply the movement to the camera

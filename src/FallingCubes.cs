@@ -39,7 +39,7 @@ public class FallingCubes : MonoBehaviour {
 	private float scaleFactor;
 
 	// map of scene names to number identifiers
-	private static Dictionary<string, int> d = new Dictionary<string, int>(2)
+	private static Dictionary<string, int> sceneIds = new Dictionary<string, int>(2)
 	{
 		{"creditsMenu", 0},
 		{"startLevel", 1}
@@ -71,7 +71,7 @@ public class FallingCubes : MonoBehaviour {
 		// set values specific to various scenes
 		int sceneId;
 		// Unknown scene names use the default depth.
-		if (currSceneName == null || !d.TryGetValue (currSceneName, out sceneId)) {
+		if (currSceneName == null || !sceneIds.TryGetValue (currSceneName, out sceneId)) {
 			sceneId = -1;
 		}
 		switch (sceneId) {
@@ -129,7 +129,7 @@ public class FallingCubes : MonoBehaviour {
 		offsetX *= widthFactor;
 		
 		// Create a random cube scale
-		float sv = scaleFactor * Random.Range(minScale, maxScale);
+		float scale = scaleFactor * Random.Range(minScale, maxScale);
 		
 		// Create a random speed to fall
 		speed = speedFactor * Random.Range(minSpeed, maxSpeed);
@@ -140,7 +140,7 @@ public class FallingCubes : MonoBehaviour {
 		gameObject.transform.localRotation = Quaternion.identity;
 
 		//Randomly scale the object to break that uniform look
-		gameObject.transform.localScale = new Vector3(sv, sv, sv);
+		gameObject.transform.localScale = new Vector3(scale, scale, scale);
 	}
 
 	// Update movement, slowly slide from top to down 

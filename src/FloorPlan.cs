@@ -128,12 +128,12 @@ public class FloorPlan : ScriptableObject
 		
         List<Vector3> tileList = getTileList();
 
-        foreach (Vector3 num in tileList)
+        foreach (Vector3 pos in tileList)
         {
             XmlElement xmlSquare = xml.CreateElement("square");
-            xmlSquare.SetAttribute("x", num.x.ToString());
-            xmlSquare.SetAttribute("y", num.y.ToString());
-            xmlSquare.SetAttribute("z", num.z.ToString());
+            xmlSquare.SetAttribute("x", pos.x.ToString());
+            xmlSquare.SetAttribute("y", pos.y.ToString());
+            xmlSquare.SetAttribute("z", pos.z.ToString());
             xmlFloorplan.AppendChild(xmlSquare);
         }
         
@@ -228,20 +228,20 @@ public class FloorPlan : ScriptableObject
 		List<Vector3> tileList = getTileList();
 		
 		Vector3 xUp = Vector3.right;
-		Vector3 yUp = Vector3.forward;
+		Vector3 zUp = Vector3.forward;
 		
-		foreach (Vector3 i in tileList)
+		foreach (Vector3 tile in tileList)
 		{
 			// A wall is placed on each side that lies on the grid border or has no neighbouring
 			// tile that is on.
-			if (i.x==0 || !tileList.Contains(i-xUp))
-				addEdge(i, 270);
-			if (i.x == gridSize-1 || !tileList.Contains(i+xUp))
-				addEdge(i, 90);
-			if (i.z==0 || !tileList.Contains(i-yUp))
-				addEdge(i, 180);
-			if (i.z == gridSize-1 || !tileList.Contains(i+yUp))
-				addEdge(i, 0);
+			if (tile.x==0 || !tileList.Contains(tile-xUp))
+				addEdge(tile, 270);
+			if (tile.x == gridSize-1 || !tileList.Contains(tile+xUp))
+				addEdge(tile, 90);
+			if (tile.z==0 || !tileList.Contains(tile-zUp))
+				addEdge(tile, 180);
+			if (tile.z == gridSize-1 || !tileList.Contains(tile+zUp))
+				addEdge(tile, 0);
 		}
 
 		// Hidden edges are moved 100 units up rather than deactivated, so the same offset must be
@@ -272,7 +272,7 @@ public class FloorPlan : ScriptableObject
 	
 	public List<Vector3> getTileList()
 	{
-        List<Vector3> tileNums = new List<Vector3>();
+        List<Vector3> tilePositions = new List<Vector3>();
 
         foreach (Transform square in tiles.transform)
 		{
@@ -280,11 +280,11 @@ public class FloorPlan : ScriptableObject
 			
 			if (tile != null && tile.state == true)
 			{
-                tileNums.Add(square.transform.localPosition);
+                tilePositions.Add(square.transform.localPosition);
 			}
 		}
 		
-		return tileNums;
+		return tilePositions;
 	}
 
     /// <summary>
@@ -293,20 +293,20 @@ public class FloorPlan : ScriptableObject
     /// </summary>
     public List<Vector3> getCubeList()
     {
-        List<Vector3> cubeNums = getTileList();
+        List<Vector3> cubePositions = getTileList();
 
-        int num = cubeNums.Count;
+        int num = cubePositions.Count;
 
         for (int i=0; i<num; i++)
         {
             for (int j=1; j<numLayers; j++)
             {
-                Vector3 v = cubeNums[i];
-                cubeNums.Add(new Vector3(v.x, j, v.z));
+                Vector3 v = cubePositions[i];
+                cubePositions.Add(new Vector3(v.x, j, v.z));
             }
         }
 
-        return cubeNums;
+        return cubePositions;
     }
 
     public Vector3 getPos()

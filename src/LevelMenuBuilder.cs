@@ -96,9 +96,9 @@ public class LevelMenuBuilder : MonoBehaviour
 						}
 					}
 					
-					TextMesh thisMesh2 = newLevelButton.GetComponentInChildren<TextMesh>();
+					TextMesh levelNumberMesh = newLevelButton.GetComponentInChildren<TextMesh>();
 					// Numbers below ten get a leading zero, e.g. level 7 shows "07".
-					thisMesh2.text = levelCount >= 10 ? levelCount.ToString() : "0" + levelCount.ToString();
+					levelNumberMesh.text = levelCount >= 10 ? levelCount.ToString() : "0" + levelCount.ToString();
 					levelCount++;
 				}
 			}

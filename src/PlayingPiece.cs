@@ -70,18 +70,18 @@ public class PlayingPiece : ScriptableObject {
 
 
 	public XmlElement toXML(XmlDocument xml) {
-		XmlElement XmlPiece = xml.CreateElement("piece"); // top-level element
-		XmlPiece.SetAttribute("hintorder", hintOrder.ToString());
+		XmlElement xmlPiece = xml.CreateElement("piece"); // top-level element
+		xmlPiece.SetAttribute("hintorder", hintOrder.ToString());
 		
 		foreach (Vector3 pos in cubeList) { // create child nodes and attributes
-			XmlElement XmlPlane = xml.CreateElement("cube");
-			XmlPlane.SetAttribute("x", pos.x.ToString());
-			XmlPlane.SetAttribute("y", pos.y.ToString());
-			XmlPlane.SetAttribute("z", pos.z.ToString());
-			XmlPiece.AppendChild(XmlPlane);
+			XmlElement xmlCube = xml.CreateElement("cube");
+			xmlCube.SetAttribute("x", pos.x.ToString());
+			xmlCube.SetAttribute("y", pos.y.ToString());
+			xmlCube.SetAttribute("z", pos.z.ToString());
+			xmlPiece.AppendChild(xmlCube);
 		}
 		
-		return XmlPiece;
+		return xmlPiece;
 	}
 	
 	public void init(int index, Color _col, GameObject _shadowPrefab, int _hintOrder) {
@@ -325,7 +325,7 @@ List<Vector3> getShadowList(bool absolute = false) {
 	}
 }
 
-public List<Vector3> getPossibleCubes(List<Vector3> cubeList) { // list of free positions for all cubes in this piece
+public List<Vector3> getPossibleCubes(List<Vector3> cells) { // list of free positions for all cubes in this piece
 	List<Vector3> freeList = new List<Vector3>();
 	List<Vector3> pieceCubes = getCubeList(); 
 	
@@ -334,13 +334,13 @@ public List<Vector3> getPossibleCubes(List<Vector3> cubeList) { // list of free 
 	foreach (Vector3 pos in pieceCubes) { 
 		// Only neighbours that appear in the given list are collected, and the x and z edges of
 		// the grid are skipped; a cell next to two cubes of this piece is added twice.
-		if (pos.x != 0 && cubeList.Contains(pos-unitX)) freeList.Add(pos-unitX); 
-		if (pos.x != gridSize-1 && cubeList.Contains(pos+unitX)) freeList.Add(pos+unitX);
-		if (pos.z != 0 && cubeList.Contains(pos-unitZ)) freeList.Add(pos-unitZ); 
-		if (pos.z != gridSize-1 && cubeList.Contains(pos+unitZ)) freeList.Add(pos+unitZ);
+		if (pos.x != 0 && cells.Contains(pos-unitX)) freeList.Add(pos-unitX); 
+		if (pos.x != gridSize-1 && cells.Contains(pos+unitX)) freeList.Add(pos+unitX);
+		if (pos.z != 0 && cells.Contains(pos-unitZ)) freeList.Add(pos-unitZ); 
+		if (pos.z != gridSize-1 && cells.Contains(pos+unitZ)) freeList.Add(pos+unitZ);
 		
-		if (cubeList.Contains(pos-unitY)) freeList.Add(pos-unitY);
-		if (cubeList.Contains(pos+unitY)) freeList.Add(pos+unitY);
+		if (cells.Contains(pos-unitY)) freeList.Add(pos-unitY);
+		if (cells.Contains(pos+unitY)) freeList.Add(pos+unitY);
 	}
 	
 	return freeList;

@@ -84,7 +84,7 @@ public class StartLevel : MonoBehaviour {
 
 		// All layout is in 2048x1536 reference units; the matrix scales it to the real screen and
 		// is restored at the end of OnGUI.
-		Matrix4x4 Backup = GUI.matrix;
+		Matrix4x4 backup = GUI.matrix;
 		GUI.matrix = Matrix4x4.TRS ( Vector3.zero, Quaternion.identity, scale );
 
 		if (!GameManager.gameMenuOn) {
@@ -195,7 +195,7 @@ public class StartLevel : MonoBehaviour {
 			}
 		}
 
-		GUI.matrix = Backup;
+		GUI.matrix = backup;
 	}
 
 	public void useHint() {
