@@ -181,7 +181,7 @@ public class CameraController : MonoBehaviour {
 		}
 		
 		if(currentPos.sqrMagnitude < 0.01) {
-			currentPos = new Vector3(0.0f,0.0f,0.0f);
+			currentPos = Vector3.zero;
 			return;
 		}
 		

@@ -64,9 +64,9 @@ public class FallingCubes : MonoBehaviour {
 		// set container defaults
 		// sadly this particular dynamic parenting stuff doesn't work too well for production, as any given level can run as the very first scene and this makes those scene-init functions run twice. maybe it would if the instantiation was done at runtime. or if the order of the objects loaded were deterministic
 		containerGO.transform.parent = null;
-		containerGO.transform.localPosition = new Vector3 (0, 0, 0);
+		containerGO.transform.localPosition = Vector3.zero;
 		containerGO.transform.localRotation = Quaternion.identity;
-		containerGO.transform.localScale = new Vector3 (1, 1, 1);
+		containerGO.transform.localScale = Vector3.one;
 
 		// set values specific to various scenes
 		int sceneId;

@@ -266,7 +266,7 @@ public class FloorPlan : ScriptableObject
 			edge.name = "edge_" + layer + "_" + num + "_" + yRot;
 			edge.transform.parent = edges.transform;
         
-			pos += new Vector3(0, 1f, 0);
+			pos += Vector3.up;
 		}
 	}
 	

@@ -4,16 +4,16 @@ using UnityEngine;
 /// Runs in the editor too, so the grid is rebuilt live while the layout fields are tweaked outside
 /// play mode.
 /// </summary>
-[ExecuteInEditMode()]
+[ExecuteInEditMode]
 public class LevelMenuBuilder : MonoBehaviour
 {
-	[RangeAttribute(1, 8)]
+	[Range(1, 8)]
 	public int numberOfRows = 5;
-	[RangeAttribute(1, 8)]
+	[Range(1, 8)]
 	public int numberOfColumns = 5;
-	[RangeAttribute(1, 8)]
+	[Range(1, 8)]
 	public int numberOfPages = 4;
-	[HideInInspector()]
+	[HideInInspector]
 	public int currentPage = 1;
 
 	public float horizontalOffset;

@@ -251,7 +251,7 @@ public void hint(Vector3 pos) {
 	// Removing the drag component stops the player moving a hinted piece.
 	Destroy(dragPiece);
 	
-	setColor (new Color(0.5f, 0.5f, 0.5f) ); // greyy
+	setColor (Color.grey);
 	isHinted = true;
 	
 	LeanTween.move(piece, pos, 0.5f);

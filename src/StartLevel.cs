@@ -52,8 +52,8 @@ public class StartLevel : MonoBehaviour {
 		// off.
 		GameManager.isCameraLocked = GameManager.wasCameraLocked;
 		GameManager.savePrefs ();
-		// -1 keeps the screen from sleeping during play.
-		Screen.sleepTimeout = -1;
+		// Keeps the screen from sleeping during play.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		filename = "Levels/ftb_" + GameManager.currentDifficulty + "_" + GameManager.currentLevel;
 		TextAsset asset = (TextAsset)Resources.Load(filename, typeof(TextAsset));
 		if (asset!=null) {
